@@ -26,7 +26,7 @@ public class PlayerOwnUIManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        SceneManager.sceneLoaded += IntoTheCanvas;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += IntoTheCanvas;
         cardData = transform.Find("CardData").GetComponent<CardData>();
         foreach (PlayerStat playerData in FindObjectsByType<PlayerStat>(FindObjectsSortMode.None))
         {
@@ -39,7 +39,7 @@ public class PlayerOwnUIManager : MonoBehaviour
 
     void OnDestroy()
     {
-        SceneManager.sceneLoaded -= IntoTheCanvas;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= IntoTheCanvas;
     }
 
     // Update is called once per frame

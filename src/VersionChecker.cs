@@ -13,7 +13,7 @@ public class VersionData
 }
 public class VersionChecker : MonoBehaviour
 {
-    string versionURL = "https://config.example/game-config/version.json";
+    [SerializeField] string versionURL = "https://config.example/game-config/version.json";
 
     string gameVersion = "0.1.0";
 
