@@ -63,7 +63,7 @@ public static class Program
                     Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                     return;
                 case "show":
-                    foreach (GameObject obj in rest == null ? Engine.Roots.ToArray() : new[] { Resolve(rest) })
+                    foreach (GameObject obj in rest == null ? Engine.Roots.ToArray() : new[] { Resolve(rest) ?? throw new ArgumentException("nothing there") })
                     {
                         Show(obj, rest == null ? "" : rest.Substring(0, rest.LastIndexOf('/') + 1));
                     }
@@ -73,9 +73,9 @@ public static class Program
                     return;
             }
         }
-        catch (Exception e) when (e is NullReferenceException || e is ArgumentException || e is IndexOutOfRangeException || e is FormatException || e is System.Collections.Generic.KeyNotFoundException)
+        catch (Exception e)
         {
-            Console.WriteLine("cannot " + line + ": " + e.Message);
+            Console.WriteLine("cannot " + line + ": " + (e.InnerException ?? e).Message);
             return;
         }
         Engine.Frame();

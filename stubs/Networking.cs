@@ -1,7 +1,6 @@
 // Stand-in for Unity's web request module (UnityEngine.Networking): not Unity's. A real HTTP GET.
 using System;
 using System.Net.Http;
-using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
@@ -27,7 +26,7 @@ namespace UnityEngine.Networking
                 downloadHandler.text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                 result = response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError;
             }
-            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException)
+            catch (Exception)
             {
                 result = Result.ConnectionError;
             }

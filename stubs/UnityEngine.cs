@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public virtual string name { get; set; }
+        public string name { get; set; }
         internal virtual bool destroyed => false;
 
         // As in Unity, a destroyed object compares equal to null.
@@ -24,11 +24,10 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
 
         public static GameObject Instantiate(GameObject original, Transform parent = null) => Engine.Clone(original, parent);
-        public static void Destroy(Object obj) => Engine.Destroy(Owner(obj));
-        public static void DontDestroyOnLoad(Object target) => Owner(target).dontDestroyOnLoad = true;
+        public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).dontDestroyOnLoad = true;
         public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) => Engine.Components<T>(false).ToArray();
         public static T FindAnyObjectByType<T>() => Engine.Components<T>(false).FirstOrDefault();
-        static GameObject Owner(Object obj) => obj as GameObject ?? ((Component)obj).gameObject;
     }
 
     public enum FindObjectsSortMode { None }
@@ -63,7 +62,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public bool CompareTag(string tag) => this.tag == tag;
         public static GameObject Find(string name) => Engine.Find(name);
 
         public T AddComponent<T>() where T : Component, new()
@@ -84,7 +82,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         internal override bool destroyed => gameObject.isDestroyed;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
+        public bool CompareTag(string tag) => gameObject.tag == tag;
     }
 
     public class MonoBehaviour : Component
@@ -240,7 +238,6 @@ namespace UnityEngine
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-        public override string ToString() => $"({x}, {y})";
     }
 
     public struct Vector3
