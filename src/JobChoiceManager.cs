@@ -136,18 +136,18 @@ public class JobChoiceManager : MonoBehaviour
     string PlusEffectTextColorChange(string text)
     {
         string[] effectStringList = text.Split(' ');
-        string vf_text = "";
+        string result = "";
         foreach(string effectStringText in effectStringList)
         {
             if(effectStringText == "충격" || effectStringText == "관통" || effectStringText == "이중" || effectStringText == "광역")
             {
-                vf_text += $"<color=red>{effectStringText}</color> ";
+                result += $"<color=red>{effectStringText}</color> ";
             }
             else
             {
-                vf_text += $"{effectStringText} ";
+                result += $"{effectStringText} ";
             }
         }
-        return vf_text.TrimEnd();
+        return result.TrimEnd();
     }
 }
