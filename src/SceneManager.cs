@@ -94,8 +94,7 @@ public class SceneManager : NetworkBehaviour
     [ClientRpc]
     public void StartFadeOutClientRpc()
     {
-        var scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        string sceneName = scene.name;
+        string sceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         if (sceneName == "PlayerConnection")
         {
             fadeInOut.StartFadeOut(true);
