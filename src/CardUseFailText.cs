@@ -5,7 +5,7 @@ public class CardUseFailText : MonoBehaviour
 {
     private Color textColor;
     private TextMeshProUGUI failText;
-    private float Aspeed;
+    private float alphaSpeed;
     private bool isTextOn = false;
     private RectTransform rectTransform;
     private void OnEnable()
@@ -25,7 +25,7 @@ public class CardUseFailText : MonoBehaviour
     {
         if(isTextOn)
         {
-            textColor.a -= Aspeed * Time.deltaTime;
+            textColor.a -= alphaSpeed * Time.deltaTime;
             failText.color = textColor;
             rectTransform.anchoredPosition += new Vector2(0, 50) * Time.deltaTime;
             if(textColor.a <= 0)
@@ -56,7 +56,7 @@ public class CardUseFailText : MonoBehaviour
                 break;
         }
         textColor.a = 1f;
-        Aspeed = .5f;
+        alphaSpeed = .5f;
         isTextOn = true;
     }
 }

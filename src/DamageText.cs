@@ -8,7 +8,7 @@ public class DamageText : MonoBehaviour
     private Color textColor;
     private Image damageImage;
     private TextMeshProUGUI damageText;
-    private float Aspeed;
+    private float alphaSpeed;
     private bool isDamageOn = false;
     private RectTransform rectTransform;
 
@@ -32,8 +32,8 @@ public class DamageText : MonoBehaviour
     {
         if (isDamageOn)
         {
-            imageColor.a -= Aspeed * Time.deltaTime;
-            textColor.a -= Aspeed * Time.deltaTime;
+            imageColor.a -= alphaSpeed * Time.deltaTime;
+            textColor.a -= alphaSpeed * Time.deltaTime;
             damageImage.color = imageColor;
             damageText.color = textColor;
             rectTransform.anchoredPosition += new Vector2(0, 50) * Time.deltaTime;
@@ -49,7 +49,7 @@ public class DamageText : MonoBehaviour
         damageText.text = damage.ToString();
         imageColor.a = 1f;
         textColor.a = 1f;
-        Aspeed = .5f;
+        alphaSpeed = .5f;
         isDamageOn = true;
     }
 
