@@ -4,18 +4,18 @@ using Unity.Netcode;
 
 public class SoundManager : MonoBehaviour
 {
-    AudioSource audioSources;
+    AudioSource audioSource;
     [SerializeField] AudioClip[] audioClips;
 
     private void Start()
     {
         DontDestroyOnLoad(gameObject);
-        audioSources = transform.GetComponent<AudioSource>();
+        audioSource = transform.GetComponent<AudioSource>();
     }
 
     public void PlaySound(int index)
     {
-        audioSources.clip = audioClips[index];
-        audioSources.Play();
+        audioSource.clip = audioClips[index];
+        audioSource.Play();
     }
 }
