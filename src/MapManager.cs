@@ -54,9 +54,9 @@ public class MapManager : NetworkBehaviour
             return;
         }
 
-        foreach (Image i in mapCheckList)
+        foreach (Image checkImage in mapCheckList)
         {
-            i.sprite = mapCheckInactiveSprite;
+            checkImage.sprite = mapCheckInactiveSprite;
         }
         GameObject.Find(buttonObjName).transform.Find("ButtonCheckImage").GetComponent<Image>().sprite = mapCheckActiveSprite;
         switch (buttonObjName)

@@ -16,11 +16,11 @@ public class PlayerAnimation : MonoBehaviour
         soundManager = GameObject.Find("SoundManager").GetComponent<SoundManager>();
         cameraShake = GameObject.Find("Canvas").transform.Find("ShakeRoot").GetComponent<CameraShake>();
 
-        foreach (PlayerStat i in Object.FindObjectsByType<PlayerStat>(FindObjectsSortMode.None))
+        foreach (PlayerStat stat in Object.FindObjectsByType<PlayerStat>(FindObjectsSortMode.None))
         {
-            if(i.playerNumber.Value == (int)BattleStateManager.Instance.NetworkManager.LocalClientId)
+            if(stat.playerNumber.Value == (int)BattleStateManager.Instance.NetworkManager.LocalClientId)
             {
-                playerStat = i;
+                playerStat = stat;
                 break;
             }
         }
